@@ -19,7 +19,7 @@ public class TLevel_Client
     //------------------------------------------------------------------------
     public class TReq_Level_Data : TBase_Cmd
     {
-		public TReq_Level_Data() : base(Cmd_Id, Job_Ids.TReq_Level_Data) {}
+		public TReq_Level_Data() : base(TLevel_Client.Cmd_Id, Job_Ids.TReq_Level_Data) {}
     }
     //------------------------------------------------------------------------
     public class TCmd_User_Level_Data
@@ -36,7 +36,7 @@ public class TLevel_Client
     //------------------------------------------------------------------------
     public class TRet_Level_Data : TBase_Cmd
     {
-		public TRet_Level_Data() : base(Cmd_Id, Job_Ids.TRet_Level_Data) {}
+		public TRet_Level_Data() : base(TLevel_Client.Cmd_Id, Job_Ids.TRet_Level_Data) {}
 		//==========================
         public TCmd_User_Level_Data[] User_Level_Data_ary;
         public int Last_Play_Level;
@@ -44,14 +44,14 @@ public class TLevel_Client
     //------------------------------------------------------------------------
     public class TReq_Update_Last_Play_Level : TBase_Cmd
     {
-        public TReq_Update_Last_Play_Level() : base(Cmd_Id, Job_Ids.TReq_Update_Last_Play_Level) {}
+        public TReq_Update_Last_Play_Level() : base(TLevel_Client.Cmd_Id, Job_Ids.TReq_Update_Last_Play_Level) {}
 		//==========================
         public int Last_Play_Level;
     }
     //------------------------------------------------------------------------
     public class TRet_Update_Last_Play_Level : TBase_Cmd
     {
-        public TRet_Update_Last_Play_Level() : base(Cmd_Id, Job_Ids.TRet_Update_Last_Play_Level) {}
+        public TRet_Update_Last_Play_Level() : base(TLevel_Client.Cmd_Id, Job_Ids.TRet_Update_Last_Play_Level) {}
 		//==========================
         public int Last_Play_Level;
     }      

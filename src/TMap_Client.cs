@@ -45,12 +45,12 @@ public class TMap_Client {
 	//--------------------------------------------------------------
 	public class TReq_Map_Data : TBase_Cmd {
 		public int Level;
-		public TReq_Map_Data() : base(Cmd_Id, Job_Ids.TReq_Map_Data) {}
+		public TReq_Map_Data() : base(TMap_Client.Cmd_Id, Job_Ids.TReq_Map_Data) {}
 	}
 	
 	public class TRet_Map_Data : TBase_Cmd {
 		public TLevel_Client.TCmd_User_Level_Data User_Level_Data;
-		public TRet_Map_Data() : base(Cmd_Id, Job_Ids.TRet_Map_Data) {}
+		public TRet_Map_Data() : base(TMap_Client.Cmd_Id, Job_Ids.TRet_Map_Data) {}
 	}
 	
 	/// <summary>
@@ -87,7 +87,7 @@ public class TMap_Client {
 		public int Level;
 		public int Star;
 		public float Record_Time;
-		public TReq_Update_Level() : base(Cmd_Id, Job_Ids.TReq_Update_Level) {}
+		public TReq_Update_Level() : base(TMap_Client.Cmd_Id, Job_Ids.TReq_Update_Level) {}
 	}
 	
 	public class TRet_Update_Level : TBase_Cmd {
@@ -96,7 +96,7 @@ public class TMap_Client {
 		
 		public int User_Rank;
 		
-		public TRet_Update_Level() : base(Cmd_Id, Job_Ids.TRet_Update_Level) {}
+		public TRet_Update_Level() : base(TMap_Client.Cmd_Id, Job_Ids.TRet_Update_Level) {}
 	}
 	
 	/// <summary>

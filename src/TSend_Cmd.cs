@@ -24,7 +24,7 @@ public class TSend_Cmd : MonoBehaviour {
 
 	public string JSON_Server_Url { 
 		get { 
-			string _url = "https://game-server.example";
+			string _url = System.Environment.GetEnvironmentVariable ("GAME_SERVER_URL") ?? "https://game-server.example";
 			return _url + ":13401/";
 		} 
 	}

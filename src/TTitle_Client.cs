@@ -52,7 +52,7 @@ public class TTitle_Client
     {
         //Send to Server
         public TReq_Title_Data()
-            : base(Cmd_Id, Job_Ids.TReq_Title_Data)
+            : base(TTitle_Client.Cmd_Id, Job_Ids.TReq_Title_Data)
         {
         }
     }
@@ -69,7 +69,7 @@ public class TTitle_Client
         public int User_Achievement_CC = 0;
 
         public TRet_Title_Data()
-            : base(Cmd_Id, Job_Ids.TRet_Title_Data)
+            : base(TTitle_Client.Cmd_Id, Job_Ids.TRet_Title_Data)
         {
         }
     }

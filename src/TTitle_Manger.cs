@@ -57,9 +57,9 @@ public class TTitle_Manger : MonoBehaviour
         {
             switch (TClient.Instance.Binding_Account)
             {
-                case TClient.BindingIDs.ApplePlayer:
+                case TClient.APPLEPLAYER:
                     break;
-                case TClient.BindingIDs.GooglePlayer:
+                case TClient.GOOGLEPLAYER:
                     // Removing before adding keeps each handler registered once, however often
                     // Start or OnBindingAccount runs. Removing a handler that was never added does
                     // nothing.
@@ -74,7 +74,7 @@ public class TTitle_Manger : MonoBehaviour
                     // The outcome comes back through the three handlers registered above.
                     GooglePlayConnection.Instance.Connect();
                     break;
-                case TClient.BindingIDs.GuestPlayer:
+                case TClient.GUESTPLAYER:
                     Next(TGameState.Req_Login, 0);
                     break;
             }
@@ -221,7 +221,7 @@ public class TTitle_Manger : MonoBehaviour
     void OnPlayerConnected()
     {
 
-        TClient.Instance.Binding_Account = TClient.BindingIDs.GooglePlayer;
+        TClient.Instance.Binding_Account = TClient.GOOGLEPLAYER;
         TClient.Instance.Binding_UID = GooglePlayManager.Instance.player.playerId;
         TClient.Instance.Binding_NickName = GooglePlayManager.Instance.player.name;
         TClient.Instance.Binding_Image_Url = GooglePlayManager.Instance.player.iconImageUrl;
@@ -235,7 +235,7 @@ public class TTitle_Manger : MonoBehaviour
     /// </summary>
     void OnPlayerDisconnected()
     {
-        TClient.Instance.Binding_Account = TClient.BindingIDs.GuestPlayer;
+        TClient.Instance.Binding_Account = TClient.GUESTPLAYER;
         TClient.Instance.Binding_UID = string.Empty;
         TClient.Instance.Binding_NickName = string.Empty;
         TClient.Instance.Binding_Image_Url = string.Empty;
@@ -256,7 +256,7 @@ public class TTitle_Manger : MonoBehaviour
         {
             case GP_ConnectionResultCode.CANCELED:
             case GP_ConnectionResultCode.INVALID_ACCOUNT:
-                TClient.Instance.Binding_Account = TClient.BindingIDs.GuestPlayer;
+                TClient.Instance.Binding_Account = TClient.GUESTPLAYER;
                 TClient.Instance.Binding_UID = string.Empty;
                 TClient.Instance.Binding_NickName = string.Empty;
                 TClient.Instance.Binding_Image_Url = string.Empty;

@@ -2,6 +2,33 @@ using UnityEngine;
 
 namespace ProGrids 
 {
+	/// <summary>
+	/// A grid axis; the negative axes are masked like the positive ones.
+	/// </summary>
+	public enum Axis
+	{
+		X,
+		Y,
+		Z,
+		NegX,
+		NegY,
+		NegZ
+	}
+
+	/// <summary>
+	/// Units a snap value can be given in; SnapUnitValue converts one unit to meters.
+	/// </summary>
+	public enum SnapUnit
+	{
+		Meter,
+		Centimeter,
+		Millimeter,
+		Inch,
+		Foot,
+		Yard,
+		Parsec
+	}
+
 	public static class pg_Enum
 	{
 		/// <summary>
