@@ -16,7 +16,7 @@ namespace ProGrids
 	}
 
 	/// <summary>
-	/// Units a snap value can be given in; SnapUnitValue converts one unit to meters.
+	/// Units a snap value can be given in (see SnapUnitValue).
 	/// </summary>
 	public enum SnapUnit
 	{

@@ -58,7 +58,7 @@ namespace Player
 			for (int i = 0; i < n && !Engine.QuitRequested; i++) Engine.Step(1);
 		}
 
-		static void Run(string line)
+		public static void Run(string line)
 		{
 			int _sp = line.IndexOf(' ');
 			string _cmd = _sp < 0 ? line : line.Substring(0, _sp);

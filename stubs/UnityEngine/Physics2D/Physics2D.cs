@@ -28,9 +28,10 @@ namespace UnityEngine
 			return c != null && c.gameObject != null && c.gameObject.activeInHierarchy;
 		}
 
+		/// <summary>A dynamic body moved by MovePosition in this step acts as a kinematic one.</summary>
 		static bool Dynamic(Rigidbody2D rb)
 		{
-			return rb != null && !rb.isKinematic;
+			return rb != null && !rb.isKinematic && !rb.FDriven;
 		}
 
 		static float InvMass(Rigidbody2D rb)
@@ -143,20 +144,25 @@ namespace UnityEngine
 			}
 			else
 			{
-				float _m = rb.mass > 0f ? rb.mass : 1f;
-				float _damp = 1f / (1f + dt * rb.drag);
-				float _vx = (rb.velocity.x + (gravity.x * rb.gravityScale + rb.FForceX / _m) * dt) * _damp;
-				float _vy = (rb.velocity.y + (gravity.y * rb.gravityScale + rb.FForceY / _m) * dt) * _damp;
-				rb.velocity = new Vector2(_vx, _vy);
+				// during a MovePosition neither gravity nor drag acts on the body (its velocity is kept)
+				if (!rb.FHasMovePosition)
+				{
+					float _m = rb.mass > 0f ? rb.mass : 1f;
+					float _damp = 1f / (1f + dt * rb.drag);
+					float _vx = (rb.velocity.x + (gravity.x * rb.gravityScale + rb.FForceX / _m) * dt) * _damp;
+					float _vy = (rb.velocity.y + (gravity.y * rb.gravityScale + rb.FForceY / _m) * dt) * _damp;
+					rb.velocity = new Vector2(_vx, _vy);
+				}
 				rb.angularVelocity *= 1f / (1f + dt * AngularDrag);
 				if (rb.FHasMovePosition) { _x = rb.FMoveX; _y = rb.FMoveY; }
-				else { _x += _vx * dt; _y += _vy * dt; }
+				else { _x += rb.velocity.x * dt; _y += rb.velocity.y * dt; }
 				if (rb.FHasMoveRotation) _z = rb.FMoveRotation;
 				else _z += rb.angularVelocity * dt;
 			}
 			rb.FStepVX = (_x - _p.x) / dt;
 			rb.FStepVY = (_y - _p.y) / dt;
 			rb.FForceX = rb.FForceY = 0f;
+			rb.FDriven = !rb.isKinematic && rb.FHasMovePosition;
 			rb.FHasMovePosition = rb.FHasMoveRotation = false;
 			if (_x != _p.x || _y != _p.y) _t.position = new Vector3(_x, _y, _p.z);
 			if (_z != _t.rotation.eulerAngles.z) _t.rotation = Quaternion.Euler(0f, 0f, _z);

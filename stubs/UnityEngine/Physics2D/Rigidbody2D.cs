@@ -19,6 +19,8 @@ namespace UnityEngine
 
 		internal float FForceX, FForceY;
 		internal bool FHasMovePosition, FHasMoveRotation;
+		/// <summary>Dynamic, but moved by MovePosition over the last step.</summary>
+		internal bool FDriven;
 		internal float FMoveX, FMoveY, FMoveRotation;
 		/// <summary>Velocity a kinematic body had over the last step (from MovePosition or velocity).</summary>
 		internal float FStepVX, FStepVY;
