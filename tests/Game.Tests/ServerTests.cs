@@ -31,7 +31,6 @@ public class ServerTests
 	static int Login(string _device)
 	{
 		Environment.SetEnvironmentVariable("DEVICE_ID", _device);
-		TClient.Instance.Binding_Account = TClient.GUESTPLAYER;
 		Send(TEventArgs.IDs.Ret_Login, () => TClient.Instance.Req_Login());
 		return TUsers.Instance.Owner.Id;
 	}
@@ -67,7 +66,6 @@ public class ServerTests
 		{
 			Login("test-device");
 			TUser_Level_Datas _levels = TUser_Level_Datas.Instance;
-			_levels.Clear();
 			Finish_Level(1, 2, 30.5f);
 			Assert.Equal(1, _levels.Get(1).Status);
 			Assert.Equal(2, _levels.Get(1).Star);

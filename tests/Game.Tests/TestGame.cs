@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using Microsoft.AspNetCore.Builder;
 using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // The engine state and the project's singletons are static: tests run one at a time.
@@ -24,6 +26,9 @@ public sealed class TestGame : IDisposable
 		Engine.Reset();
 		TSend_Cmd.Session_Id = string.Empty;
 		TEventArgs.EventQueue.Clear();
+		TUser_Level_Datas.Instance.Clear();
+		TClient.Instance.Binding_Account = TClient.GUESTPLAYER;
+		TMap_Manger.CheckPoint_Flag = false;
 		Player.MenuScenes.Register();
 		Player.PlayScenes.Register();
 		if (_server) Start_Server();
@@ -44,6 +49,34 @@ public sealed class TestGame : IDisposable
 			Engine.Step();
 		}
 		return _cond();
+	}
+
+	/// <summary>Runs typed player commands; returns what they printed.</summary>
+	public static string Run(params string[] _lines)
+	{
+		TextWriter _old = Console.Out;
+		StringWriter _out = new StringWriter();
+		Console.SetOut(_out);
+		try
+		{
+			foreach (string _line in _lines) Player.Program.Run(_line);
+		}
+		finally
+		{
+			Console.SetOut(_old);
+		}
+		return _out.ToString();
+	}
+
+	public static string Text_Of(string _name)
+	{
+		Text _text = THelper.Get_Component<Text>(_name);
+		return _text == null ? null : _text.text;
+	}
+
+	public static string Scene()
+	{
+		return SceneManager.GetActiveScene().name;
 	}
 
 	public void Dispose()
