@@ -177,7 +177,7 @@ namespace UnityEngine
 			if (b == null) return false;
 			for (int i = 0; i < FJoints.Count; i++)
 			{
-				object _own = FJointBodies[i], _other = FJoints[i].connectedBody;
+				Rigidbody2D _own = FJointBodies[i], _other = FJoints[i].connectedBody;
 				if ((_own == a && _other == b) || (_own == b && _other == a)) return true;
 			}
 			return false;
