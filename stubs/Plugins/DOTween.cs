@@ -46,11 +46,8 @@ namespace DG.Tweening
 			return FActive;
 		}
 
-		// complete = true jumps to the end value before killing.
-		public void Kill(bool complete = false)
+		public void Kill(bool complete)
 		{
-			if (!FActive) return;
-			if (complete) FSetter(FEnd);
 			FActive = false;
 		}
 

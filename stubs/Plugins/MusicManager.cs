@@ -8,7 +8,7 @@ public class MusicManager
 	private static float FVolume = 1f;
 
 	// Fades are not modelled: the new music starts at once at the current volume.
-	public static void play(string path, float fadeOutTime = 0, float fadeInTime = 0, bool loop = true)
+	public static void play(string path, float fadeOutTime, float fadeInTime, bool loop)
 	{
 		FPath = path;
 		Print();

@@ -29,7 +29,7 @@ namespace UnityEngine
 		public RangeAttribute(float min, float max) { }
 	}
 
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
+	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class RequireComponent : Attribute
 	{
 		public Type m_Type0;

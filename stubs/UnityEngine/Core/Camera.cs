@@ -47,7 +47,6 @@ namespace UnityEngine
 		}
 
 		public void SetBool(string name, bool value) => FBools[name] = value;
-		public bool GetBool(string name) => FBools.TryGetValue(name, out bool v) && v;
 	}
 
 	public sealed class GUISkin : Object { }

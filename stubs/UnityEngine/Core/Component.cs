@@ -1,7 +1,6 @@
 // Engine stand-in: UnityEngine.Component, Behaviour (enabled), MonoBehaviour (coroutines) and the
 // yield instructions (WaitForSeconds, WaitForFixedUpdate, WaitForEndOfFrame, CustomYieldInstruction).
 // The frame loop that drives them is in Engine.cs.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -43,19 +42,6 @@ namespace UnityEngine
 		internal bool FAwoken, FStarted, FOnEnableCalled;
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null && routine.FOwner == this) routine.FDone = true;
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in Engine.FCoroutines)
-				if (c.FOwner == this && c.FRoutine == routine) c.FDone = true;
-		}
-
-		public void StopAllCoroutines() => Engine.StopCoroutines(this);
 	}
 
 	public class YieldInstruction { }
@@ -63,7 +49,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour FOwner;
-		internal IEnumerator FRoutine;
 		internal readonly Stack<IEnumerator> FStack = new Stack<IEnumerator>();
 		internal object FWait;
 		internal int FWaitFrame;

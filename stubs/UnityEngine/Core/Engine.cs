@@ -403,7 +403,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var co = new Coroutine { FOwner = owner, FRoutine = routine };
+			var co = new Coroutine { FOwner = owner };
 			co.FStack.Push(routine);
 			FCoroutines.Add(co);
 			Advance(co);
@@ -469,7 +469,6 @@ namespace UnityEngine
 		// --- scenes and prefabs ------------------------------------------------------------------------
 
 		internal static int SceneIndex(string name) => FScenes.FindIndex(s => s.name == name);
-		internal static int SceneCount => FScenes.Count;
 		internal static string SceneName(int i) => i >= 0 && i < FScenes.Count ? FScenes[i].name : null;
 
 		internal static void RequestScene(int index)

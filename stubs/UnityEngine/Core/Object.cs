@@ -42,7 +42,6 @@ namespace UnityEngine
 			go.transform.root.gameObject.FDontDestroy = true;
 		}
 
-		public static Object Instantiate(Object original) => Engine.Clone(original, false, default, default);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 			=> Engine.Clone(original, true, position, rotation);
 		public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, false, default, default);
@@ -83,11 +82,6 @@ namespace UnityEngine
 			transform.FGameObject = this;
 			FComponents.Add(transform);
 			Engine.OnCreated(this);
-		}
-
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
 		}
 
 		public string tag { get { return FTag; } set { FTag = value; } }
@@ -146,12 +140,6 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public T GetComponentInChildren<T>(bool includeInactive = false)
-		{
-			T[] all = GetComponentsInChildren<T>(includeInactive);
-			return all.Length > 0 ? all[0] : default;
-		}
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			var list = new List<T>();
@@ -168,8 +156,6 @@ namespace UnityEngine
 		}
 
 		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{

@@ -10,7 +10,7 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime => Engine.FInFixed ? Engine.FFixedDeltaTime : Engine.FDeltaTime;
-		public static float fixedDeltaTime { get { return Engine.FFixedDeltaTime; } set { Engine.FFixedDeltaTime = value; } }
+		public static float fixedDeltaTime { get { return Engine.FFixedDeltaTime; } }
 		public static float time => (float)(Engine.FInFixed ? Engine.FFixedTime : Engine.FTime);
 		public static float unscaledTime => (float)Engine.FUnscaledTime;
 		public static float timeScale { get { return Engine.FTimeScale; } set { Engine.FTimeScale = value; } }
@@ -94,11 +94,10 @@ namespace UnityEngine
 		static void Set(string key, object value) { Values[key] = value; Save(); }
 
 		public static bool HasKey(string key) => Values.ContainsKey(key);
-		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
 
 		public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-		public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
+		public static float GetFloat(string key, float defaultValue) => Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
+		public static string GetString(string key, string defaultValue) => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
 
 		public static void SetInt(string key, int value) => Set(key, value);
 		public static void SetFloat(string key, float value) => Set(key, value);
@@ -193,7 +192,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Console.Error.WriteLine(message);
-		public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
 		public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 	}

@@ -1,7 +1,6 @@
 // Engine stand-in: UnityEngine.SceneManagement (SceneManager, Scene) and UnityEngine.Resources, over the
 // scenes and prefabs the player registers with Engine.AddScene / Engine.AddPrefab.
 using System.Collections.Generic;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine.SceneManagement
 {
@@ -9,7 +8,6 @@ namespace UnityEngine.SceneManagement
 	{
 		internal int FIndex;
 		public string name => Engine.SceneName(FIndex);
-		public int buildIndex => FIndex;
 
 		public GameObject[] GetRootGameObjects()
 		{
@@ -23,7 +21,6 @@ namespace UnityEngine.SceneManagement
 	public static class SceneManager
 	{
 		public static void LoadScene(string sceneName) => Engine.RequestScene(sceneName);
-		public static void LoadScene(int sceneBuildIndex) => Engine.RequestScene(sceneBuildIndex);
 		public static Scene GetActiveScene() => new Scene { FIndex = Engine.FActiveScene };
 	}
 }
@@ -32,8 +29,6 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
-		public static Object Load(string path) => Engine.Prefab(path);
-
 		public static T Load<T>(string path) where T : Object
 		{
 			GameObject prefab = Engine.Prefab(path);

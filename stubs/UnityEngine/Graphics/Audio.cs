@@ -8,7 +8,7 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1.0f)
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
 		{
 			Engine.Print("sound " + clip.name);
 		}

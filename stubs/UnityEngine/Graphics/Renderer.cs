@@ -78,7 +78,6 @@ namespace UnityEngine
 
 		public bool useWorldSpace
 		{
-			get { return FUseWorldSpace; }
 			set { FUseWorldSpace = value; }
 		}
 

@@ -13,9 +13,9 @@ namespace UnityEngine
 			Fields.Add(new KeyValuePair<string, string>(fieldName, value));
 		}
 
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
+		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
 		{
-			Files.Add((fieldName, contents, fileName ?? fieldName + ".dat", mimeType ?? "application/octet-stream"));
+			Files.Add((fieldName, contents, fileName, mimeType));
 		}
 	}
 }

@@ -306,7 +306,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Nearest collider bounds hit within distance; colliders containing origin are not hit.</summary>
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity)
+		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
 		{
 			RaycastHit2D _hit = new RaycastHit2D();
 			float _len = System.MathF.Sqrt(direction.x * direction.x + direction.y * direction.y);

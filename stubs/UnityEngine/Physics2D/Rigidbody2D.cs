@@ -2,7 +2,7 @@
 // Moved by Physics2D.Simulate each fixed step.
 namespace UnityEngine
 {
-	public enum RigidbodyInterpolation2D { None = 0, Interpolate = 1 }
+	public enum RigidbodyInterpolation2D { Interpolate = 1 }
 
 	public class Rigidbody2D : Component
 	{

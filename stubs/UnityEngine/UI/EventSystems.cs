@@ -42,7 +42,6 @@ namespace UnityEngine.EventSystems
 	{
 		PointerDown = 2,
 		PointerUp = 3,
-		PointerClick = 4,
 	}
 
 	public class EventTrigger : MonoBehaviour
@@ -53,7 +52,7 @@ namespace UnityEngine.EventSystems
 
 		public class Entry
 		{
-			public EventTriggerType eventID = EventTriggerType.PointerClick;
+			public EventTriggerType eventID;
 			public TriggerEvent callback = new TriggerEvent();
 		}
 
@@ -62,7 +61,6 @@ namespace UnityEngine.EventSystems
 		public List<Entry> triggers
 		{
 			get { if (FDelegates == null) FDelegates = new List<Entry>(); return FDelegates; }
-			set { FDelegates = value; }
 		}
 
 		private void Execute(EventTriggerType id, BaseEventData eventData)

@@ -21,12 +21,10 @@ namespace UnityEngine.UI
 		public bool horizontal
 		{
 			get { return FHorizontal; }
-			set { FHorizontal = value; }
 		}
 
 		public bool vertical
 		{
-			get { return FVertical; }
 			set { FVertical = value; }
 		}
 

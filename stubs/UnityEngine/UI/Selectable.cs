@@ -33,7 +33,6 @@ namespace UnityEngine.UI
 		public ButtonClickedEvent onClick
 		{
 			get { return FOnClick; }
-			set { FOnClick = value; }
 		}
 
 		// As the engine's Button.Press: only an active, enabled, interactable button raises onClick.
@@ -56,7 +55,6 @@ namespace UnityEngine.UI
 		public SliderEvent onValueChanged
 		{
 			get { return FOnValueChanged; }
-			set { FOnValueChanged = value; }
 		}
 
 		// As the engine's setter: clamped to the default range 0..1; listeners hear only a change.
@@ -96,7 +94,6 @@ namespace UnityEngine.UI
 		public SubmitEvent onEndEdit
 		{
 			get { return FOnEndEdit; }
-			set { FOnEndEdit = value; }
 		}
 
 		public string text

@@ -12,7 +12,6 @@ namespace UnityEngine.Events
 		private List<UnityAction> FCalls = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) { FCalls.Add(call); }
-		public void RemoveAllListeners() { FCalls.Clear(); }
 
 		public void Invoke()
 		{
