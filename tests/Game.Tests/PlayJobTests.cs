@@ -1,8 +1,6 @@
 using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.SceneManagement;
 using Xunit;
 using static TestGame;
 
