@@ -119,6 +119,7 @@ public class TDropDown_Object : MonoBehaviour
                 {
                     FPolygonCollider2D.isTrigger = true;
                     FRigidbody2D.isKinematic = true;
+                    FRigidbody2D.velocity = Vector2.zero;
                     // A zero setting becomes 0.2 s so the respawn still runs.
                     FResumTime = ResumTime == 0 ? 0.2f : ResumTime;
                 }

@@ -95,6 +95,10 @@ public class TLine_Object : MonoBehaviour {
 	void FixedUpdate() {
 	}
 	
+	void OnDestroy() {
+		Destroy(FLine_Material);
+	}
+	
 	/// <summary>
 	/// Conveyor behaviour: a solid line with a nonzero speed pushes the player along
 	/// Dest_Position's direction on every contact step. A negative speed pushes back toward cap A.

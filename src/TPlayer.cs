@@ -70,7 +70,7 @@ public class TPlayer : MonoBehaviour
 	    float    z   = mt  * Mathf.PI;
         Vector3  pos = new Vector3(transform.position.x + 0.4801f * Mathf.Cos(z), transform.position.y + 0.4801f * Mathf.Sin(z), transform.position.z);
         Vector2  dt  = new Vector2(1f * Mathf.Cos(z), 1f * Mathf.Sin(z));
-        hit = Physics2D.Raycast(pos, new Vector2(-1, -1) , 0.05f);
+        hit = Physics2D.Raycast(pos, dt , 0.05f);
         Debug.DrawRay(pos, dt * 0.05f, Color.green);
         if (hit.collider != null && hit.collider.gameObject.tag == "Ground")
         {

@@ -59,7 +59,7 @@ public class TRotation_Object : MonoBehaviour
         int _stoptime   = Mathf.CeilToInt(StopTime * 100f);
         // Example: TurnStep 4, Speed 1 and StopTime 5 give a 500-tick pause plus a 450-tick 90°
         // turn, four times per 3800-tick loop.
-        int _turntime   = Mathf.CeilToInt((360 / TurnStep * 5) / Speed);
+        int _turntime   = Mathf.CeilToInt((360f / TurnStep * 5) / Speed);
         int _singleTime = _stoptime + _turntime;
         int _loop       = _singleTime * TurnStep;
         //-------------------------------------------------------------
@@ -67,7 +67,7 @@ public class TRotation_Object : MonoBehaviour
         //-------------------------------------------------------------
         int _step       = _time / _singleTime;
         int _sec2       = _time % _singleTime;
-        float _count    = 360 / TurnStep;
+        float _count    = 360f / TurnStep;
         float _z        = _count * _step;
         if (_sec2 > _stoptime)
         {

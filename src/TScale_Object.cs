@@ -35,6 +35,7 @@ public class TScale_Object : MonoBehaviour
         if (!FRigidbody2D)
         {
             FRigidbody2D = gameObject.AddComponent <Rigidbody2D>();
+            FRigidbody2D.isKinematic = true;
         }
         FDefault_Scale = transform.localScale;
     }

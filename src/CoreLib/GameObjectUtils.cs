@@ -103,10 +103,10 @@ namespace CoreLib
                 _ltrans.localPosition = _rtrans.localPosition;
                 _ltrans.localRotation = _rtrans.localRotation;
                 _ltrans.localScale = _rtrans.localScale;
-                // Assigning the parent keeps the world pose, so the local values copied above are
-                // recomputed under the new parent.
+                // The parent is set without keeping the world pose, so the local values copied above
+                // stay as they are under the new parent.
                 if (_reparent)
-                    _ltrans.parent = _rtrans.parent;
+                    _ltrans.SetParent(_rtrans.parent, false);
             }
 
             public static void DestroyObject(UnityEngine.Object _object)

@@ -93,7 +93,7 @@ namespace ProGrids
 				case SnapUnit.Foot:
 					return 0.3048f;
 				case SnapUnit.Yard:
-					return 1.09361f;
+					return 0.9144f;
 				case SnapUnit.Parsec:
 					return 5f;
 				default:

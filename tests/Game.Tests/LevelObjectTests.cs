@@ -126,10 +126,13 @@ public class LevelObjectTests
 			GameObject _go = Go("Wheel");
 			_go.transform.rotation = Quaternion.Euler(0, 0, 10);
 			_go.AddComponent<TRotation_Object>().Invert = true;
+			GameObject _seven = Go("Seven");
+			_seven.AddComponent<TRotation_Object>().TurnStep = 7;   // 360/7° in 258 ticks after each pause
 			// TurnStep 4, Speed 1, StopTime 5: 500 ticks still, then 90° in 450 ticks (backwards).
 			Fixed(250); Angle(_go, 10);                  // tick 498: paused
 			Fixed(113); Angle(_go, 10 - 44.8f, 0.3f);    // tick 724: half way through the turn
 			Fixed(137); Angle(_go, -80);                 // tick 998: next pause, a quarter turned
+			Angle(_seven, 360 / 7f);                     // tick 998: a seventh turned, no degree lost
 			Assert.True(_go.GetComponent<Rigidbody2D>().isKinematic);
 		});
 	}
@@ -158,6 +161,7 @@ public class LevelObjectTests
 			Fixed(48); Vec(2, 6, 1, _t.localScale);                          // tick 238: held big
 			Fixed(50); Vec(2 - 55 / 83f, 6 - 4 * 55 / 83f, 1, _t.localScale, 0.05f); // tick 338: shrinking
 			Fixed(31); Vec(1, 2, 1, _t.localScale);                          // tick 400: next cycle, held
+			Pos(_t.gameObject, 0, 0);                                        // its own body does not fall
 		});
 	}
 
@@ -648,9 +652,11 @@ public class LevelObjectTests
 			_a.transform.Set(_other);
 			Vec(1, 2, 0, _a.transform.localPosition);
 			Vec(2, 1, 1, _a.transform.localScale);
-			_b.transform.Set(_other, true);   // under A at (1,2) scaled (2,1): world (3,4), kept when moved
+			_b.transform.Set(_other, true);   // moved from under A to Other's parent with Other's local pose
 			Assert.Same(_holder.transform, _b.transform.parent);
-			Pos(_b, 3, 4);
+			Vec(1, 2, 0, _b.transform.localPosition);
+			Vec(2, 1, 1, _b.transform.localScale);
+			Pos(_b, 6, 2);
 
 			GameObjectUtils.DestroyObject(_a);
 			Assert.False(_a == null);   // at the end of the frame
@@ -677,6 +683,7 @@ public class LevelObjectTests
 			Vec(1, 2, 0, pg_Enum.InverseAxisMask(new Vector3(1, 2, 3), Axis.Z));
 			Assert.Equal(0.01f, pg_Enum.SnapUnitValue(SnapUnit.Centimeter));
 			Assert.Equal(0.3048f, pg_Enum.SnapUnitValue(SnapUnit.Foot));
+			Assert.Equal(0.9144f, pg_Enum.SnapUnitValue(SnapUnit.Yard));
 			// Editor-only: nothing is drawn or printed in a player.
 			TextWriter _out = Console.Out;
 			StringWriter _printed = new StringWriter();
