@@ -55,12 +55,13 @@ public class SnapScrollRect : MonoBehaviour , IBeginDragHandler, IEndDragHandler
 			itemScrollSize = 1.0f / (num-1);
 		}
 		float targetScrollValue;
-		// Moving forward rounds up to the next item; otherwise it steps back one. For example,
-		// with a step of 0.25 and a value of 0.3, forward gives 0.5 and backward gives 0.25.
+		// Moving forward rounds up to the next item; otherwise it rounds down, so a value already on
+		// an item stays there. For example, with a step of 0.25 and a value of 0.3, forward gives
+		// 0.5 and backward gives 0.25.
 		if (ScrollValue > Old_ScrollValue) {
 			targetScrollValue = Mathf.Clamp01 (Mathf.CeilToInt (ScrollValue / itemScrollSize) * itemScrollSize);
 		} else {
-			targetScrollValue = Mathf.Clamp01 ((Mathf.CeilToInt (ScrollValue / itemScrollSize) - 1) * itemScrollSize);
+			targetScrollValue = Mathf.Clamp01 (Mathf.FloorToInt (ScrollValue / itemScrollSize) * itemScrollSize);
 		}
 		tweener = DOTween.To (() => ScrollValue, (float v) => ScrollValue = v, targetScrollValue, time).SetEase (ease);
 		// The index is read from the target, not the current position, so listeners hear about the

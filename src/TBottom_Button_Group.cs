@@ -180,9 +180,8 @@ public class TBottom_Button_Group : MonoBehaviour {
 	}
 
 	void Update () {
-		// GetKey is true every frame the key is held, so Show is called again on each of those
-		// frames.
-		if (Input.GetKey (KeyCode.Escape)) {
+		// GetKeyDown is true only on the frame the key goes down, so a held key shows it once.
+		if (Input.GetKeyDown (KeyCode.Escape)) {
 			TMessage_Window.Instance.Show(TLang.Get("ExitGame"), TLang.Get("Exit"), () => {
 				SceneManager.LoadScene("ExitGame");
 			}, TLang.Get("Cancel"), null);

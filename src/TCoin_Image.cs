@@ -101,12 +101,12 @@ public class TCoin_Image : MonoBehaviour
             Self_Image.transform.localScale = Vector3.Lerp(Vector3.zero, Vector3.one, _t / _max);
 
             _t += Time.fixedDeltaTime;
-            // Stops just before the end value; the scale keeps the last lerped value instead of
-            // reaching exactly one.
+            // Stops just before the end value, so full size is set after the loop.
             if (_t >= _max)
                 break;
             yield return new WaitForFixedUpdate();
         }
+        Self_Image.transform.localScale = Vector3.one;
 
         _callback?.Invoke();
         FBusy_Flag = false;

@@ -68,10 +68,11 @@ public class THelper_Window : MonoBehaviour
 			OK_Button.onClick.AddListener(
 				()=>
 				{
-					// A null callback is allowed; the button then only hides the window.
+					// A null callback is allowed; the button then only hides the window. It hides first,
+					// so a callback that calls Show again keeps the window open.
+					Hiden();
 					if (FOK_callback != null)
 						FOK_callback();
-					Hiden();
 				}
 			);
 

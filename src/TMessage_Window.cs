@@ -73,11 +73,11 @@ public class TMessage_Window : MonoBehaviour
 			OK_Button.onClick.AddListener( 
 				()=>
 				{
-					// The callback runs before hiding. If it calls Show again, the following Hiden
-					// still deactivates the window.
+					// The window hides before the callback runs, so a callback that calls Show again
+					// keeps the window open.
+					Hiden();
 					if (FOK_callback != null)
 						FOK_callback();
-					Hiden();
 				}
 			);
 
@@ -88,9 +88,9 @@ public class TMessage_Window : MonoBehaviour
 				()=>
 				{
 					// A null cancel callback only hides the window.
+					Hiden();
 					if (FCancel_callback != null)
 						FCancel_callback();
-					Hiden();
 				}
 			);
 

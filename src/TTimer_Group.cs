@@ -175,14 +175,14 @@ public class TTimer_Group : MonoBehaviour
                 }
                 if (FAdd_Sec_Time == 0)
                 {
-                    // Once drained, the first five digits fade from red back to white over one
+                    // Once drained, all eight characters fade from red back to white over one
                     // second.
                     FUpdate_Add_Sec_Time = 1f;
                 }
             }
             if (FUpdate_Add_Sec_Time > 0f)
             {
-                for (int i=0; i<5; i++)
+                for (int i=0; i<8; i++)
                 {
                     Timer_Text_ary[i].color = Color.Lerp(Color.white, Color.red, FUpdate_Add_Sec_Time);
                 }
@@ -445,6 +445,7 @@ public class TTimer_Group : MonoBehaviour
             if (_t >= _max) break;
             yield return new WaitForFixedUpdate();
         }
+        _star.transform.localScale = Vector3.one;
     }
 
     public System.Collections.IEnumerator OnCoroutine_Update_Life()
@@ -462,5 +463,6 @@ public class TTimer_Group : MonoBehaviour
             if (_t >= _max) break;
             yield return new WaitForFixedUpdate();
         }
+        Life_Count_Text.transform.localScale = Vector3.one;
     }
 }

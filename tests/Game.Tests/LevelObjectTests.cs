@@ -613,6 +613,11 @@ public class LevelObjectTests
 			Engine.Step(61);
 			Assert.Equal(0.25f, _scroll.horizontalNormalizedPosition);
 			Assert.Equal(new[] { 2, 1 }, _items);
+			_snap.OnBeginDrag(null);   // a drag that ends where it began stays on its item
+			_snap.OnEndDrag(null);
+			Engine.Step(61);
+			Assert.Equal(0.25f, _scroll.horizontalNormalizedPosition);
+			Assert.Equal(new[] { 2, 1, 1 }, _items);
 		});
 	}
 

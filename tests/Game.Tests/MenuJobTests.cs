@@ -45,6 +45,12 @@ public class MenuJobTests
 			Assert.Equal("Close", Text_Of("OK_Button_Text"));
 			Run("click OK_Button", "wait 30");
 			Assert.Null(Text_Of("OK_Button_Text"));
+			// An OK callback that shows the window again keeps it open with the new text.
+			THelper_Window.Instance.Show("Next", () => THelper_Window.Instance.Show("Close", null));
+			Run("click OK_Button", "wait 30");
+			Assert.Equal("Close", Text_Of("OK_Button_Text"));
+			Run("click OK_Button", "wait 30");
+			Assert.Null(Text_Of("OK_Button_Text"));
 
 			Run("click Level01", "wait 30");
 			Assert.Equal("Start Game", Text_Of("OK_Button_Text"));
@@ -105,6 +111,12 @@ public class MenuJobTests
 		{
 			Start_Title();
 			Run("key Escape 5", "wait 30");
+			Assert.Equal("Exit Game?", Text_Of("Message_Text"));
+			Run("click Cancel_Button", "wait 30");
+			Assert.Null(Text_Of("Message_Text"));
+			// An OK callback that asks again keeps the window open with the new message.
+			TMessage_Window.Instance.Show("Sure?", "Yes", () => TMessage_Window.Instance.Show("Exit Game?", "Exit", null, "Cancel", null), "No", null);
+			Run("click OK_Button", "wait 30");
 			Assert.Equal("Exit Game?", Text_Of("Message_Text"));
 			Run("click Cancel_Button", "wait 30");
 			Assert.Null(Text_Of("Message_Text"));
