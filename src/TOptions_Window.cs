@@ -285,8 +285,8 @@ public class TOptions_Window : MonoBehaviour
 			Image profile_image = ProFile_Image.GetComponent<Image>();
 			Texture2D _tex = ClipTexture(result.Image, 128 , 128);
 			Vector2 st = new Vector2( _tex.width, _tex.height );
-			// Pivot here is in pixels (64,64) while Sprite.Create expects a normalized pivot.
-			profile_image.sprite = Sprite.Create(_tex, new Rect(0f, 0f, st.x, st.y), new Vector2( st.x/2 , st.y/2) , 100);
+			// Sprite.Create takes a normalized pivot: 0.5 is the centre.
+			profile_image.sprite = Sprite.Create(_tex, new Rect(0f, 0f, st.x, st.y), new Vector2( 0.5f , 0.5f) , 100);
 			TClient.Instance.Req_Update_ProFile(TUsers.Instance.Owner.NickName, 0, ProFile_Image.Image_Bytes);
 		} else {
 			

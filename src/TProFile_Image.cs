@@ -120,6 +120,8 @@ public class TProFile_Image : MonoBehaviour
 				catch(System.Exception)
 				{
 					error = true;
+					Self_Image.sprite = FProFile_Sprite;
+					FFader_Time = 0.125f;
 				}
 			}
 			else

@@ -37,6 +37,7 @@ public class TStreamingAssets_Image : MonoBehaviour
 		}
 		FileName = _filename;
 		Self_Image.color = Color.black;
+		StopAllCoroutines();
 		StartCoroutine(OnCoroutine_ReadFromCatch());
 	}
 	IEnumerator OnCoroutine_ReadFromCatch()

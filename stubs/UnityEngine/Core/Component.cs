@@ -42,6 +42,7 @@ namespace UnityEngine
 		internal bool FAwoken, FStarted, FOnEnableCalled;
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
+		public void StopAllCoroutines() => Engine.StopCoroutines(this);
 	}
 
 	public class YieldInstruction { }
